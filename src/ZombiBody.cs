@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class ZombiBody : MonoBehaviour
+{
+
+    public ZombiMove Zombi;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+
+    {
+
+        if (collision.CompareTag("Bulit"))
+        {
+            // A body hit costs 34, so three body hits take a zombie from 100 to below zero.
+            Zombi.Helth = Zombi.Helth-34f;
+        }
+
+        // Width is multiplied by the current bar width, so each hit shrinks it relative to its
+        // last size.
+        Zombi.Helth_Bar.transform.localScale = new Vector3(Zombi.Helth_Bar.transform.localScale.x * Zombi.Helth / 100, 0.3f, 1);
+
+    }
+
+}

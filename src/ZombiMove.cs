@@ -99,8 +99,8 @@ public class ZombiMove : MonoBehaviour
         {
 
             // Only hit2, the left-side cast, triggers a jump and a push left.
-            RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, (Vector2)transform.position + Vector2.right + Vector2.down * RayCastdowner, RayCastDistanse, WallLayer);
-            RaycastHit2D hit2 = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, (Vector2)transform.position + Vector2.left + Vector2.down * RayCastdowner, RayCastDistanse, WallLayer);
+            RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, Vector2.right, RayCastDistanse, WallLayer);
+            RaycastHit2D hit2 = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, Vector2.left, RayCastDistanse, WallLayer);
 
             if (hit2.collider != null)
             {

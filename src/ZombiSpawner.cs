@@ -49,8 +49,7 @@ public class ZombiSpawner : MonoBehaviour
         for (int i = 0; i < ZombiNumber; i++)
         {
             GameObject newZombi;
-            // Random.Range with ints excludes 3, so only the first three spawn points are used.
-            newZombi = Instantiate(zombi, spawnZombi[Random.Range(0, 3)].transform);
+            newZombi = Instantiate(zombi, spawnZombi[Random.Range(0, spawnZombi.Length)].transform);
             newZombi.transform.parent = null;
             Forcast = Forcast + 1;
         }

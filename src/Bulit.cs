@@ -14,7 +14,7 @@ public class Bulit : MonoBehaviour
             // trigger is still cleaned up.
             Destroy(gameObject, lifeTime);
             GetComponent<Rigidbody2D>().velocity = Dir.normalized * Speed;
-            transform.rotation=Quaternion.Euler(Dir);
+            transform.rotation=Quaternion.Euler(0, 0, Mathf.Atan2(Dir.y, Dir.x) * Mathf.Rad2Deg);
             // Unparenting keeps the bullet from following the player once fired.
             gameObject.transform.SetParent(null);
 

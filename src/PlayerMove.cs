@@ -125,6 +125,7 @@ public class PlayerMove : MonoBehaviour
     IEnumerator Delay()
     { 
         Player_Helth = Player_Helth - 10;
+        if (Player_Helth < 0) Player_Helth = 0;
         Player_HelthBar.transform.localScale = new Vector3(BarLength * Player_Helth / 100, 0.75f, 1);
         Wating = false;
         yield return new WaitForSeconds(0.01f);

@@ -26,9 +26,7 @@ public class ZombiBody : MonoBehaviour
         {
             // A body hit costs 34, so three body hits take a zombie from 100 to below zero.
             Zombi.Helth = Zombi.Helth-34f;
-            // Width is multiplied by the current bar width, so each hit shrinks it relative to its
-            // last size.
-            Zombi.Helth_Bar.transform.localScale = new Vector3(Zombi.Helth_Bar.transform.localScale.x * Zombi.Helth / 100, 0.3f, 1);
+            Zombi.Helth_Bar.transform.localScale = new Vector3(Zombi.Helth / 100, 0.3f, 1);
         }
 
     }

@@ -47,7 +47,7 @@ public class ZombiHed : MonoBehaviour
 
             // A head hit costs 67, so a head and a body hit together kill.
             Zombi.Helth = Zombi.Helth-67;
-            Zombi.Helth_Bar.transform.localScale = new Vector3(Zombi.Helth_Bar.transform.localScale.x * Zombi.Helth / 100, 0.3f, 1);
+            Zombi.Helth_Bar.transform.localScale = new Vector3(Zombi.Helth / 100, 0.3f, 1);
             // RB is null only until the head is detached, so the head is thrown once.
             if (RB == null & Zombi.Helth <= 0)
             {

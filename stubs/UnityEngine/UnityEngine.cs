@@ -34,8 +34,7 @@ public struct Vector3
 public struct Quaternion
 {
     public Vector3 eulerAngles;
-    public static Quaternion Euler(Vector3 euler) => new() { eulerAngles = euler };
-    public static Quaternion Euler(float x, float y, float z) => Euler(new(x, y, z));
+    public static Quaternion Euler(float x, float y, float z) => new() { eulerAngles = new(x, y, z) };
 }
 
 public static class Mathf

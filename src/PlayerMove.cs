@@ -70,11 +70,11 @@ public class PlayerMove : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject Built = Instantiate(bulit, bulitSpawn.transform.position, gunROT.transform.rotation);
-            Built.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            GameObject newBulit = Instantiate(bulit, bulitSpawn.transform.position, gunROT.transform.rotation);
+            newBulit.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             // Direction runs from the spawn point toward fbs, so the bullet flies along the gun's
             // aim.
-            Built.GetComponent<Bulit>().Dir= fbs.transform.position-bulitSpawn.transform.position;
+            newBulit.GetComponent<Bulit>().Dir= fbs.transform.position-bulitSpawn.transform.position;
 
         }
         

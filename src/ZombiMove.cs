@@ -98,11 +98,11 @@ public class ZombiMove : MonoBehaviour
         if (Helth > 0)
         {
 
-            // Only hit2, the left-side cast, triggers a jump and a push left.
-            RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, Vector2.right, RayCastDistanse, WallLayer);
-            RaycastHit2D hit2 = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, Vector2.left, RayCastDistanse, WallLayer);
+            // Only leftHit, the left-side cast, triggers a jump and a push left.
+            RaycastHit2D rightHit = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, Vector2.right, RayCastDistanse, WallLayer);
+            RaycastHit2D leftHit = Physics2D.Raycast((Vector2)transform.position + Vector2.down * RayCastdowner, Vector2.left, RayCastDistanse, WallLayer);
 
-            if (hit2.collider != null)
+            if (leftHit.collider != null)
             {
                 Jump();
                 RD.AddForce(Vector2.left * 5);

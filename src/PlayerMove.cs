@@ -26,8 +26,8 @@ public class PlayerMove : MonoBehaviour
     float BarLength;
 
     public int Player_Helth;
-    bool WatingHelping;
-    bool Wating;
+    bool CanHeal;
+    bool CanBeHurt;
 
     public Transform bulitSpawn;
     // Start is called before the first frame update
@@ -36,8 +36,8 @@ public class PlayerMove : MonoBehaviour
         Input.GetAxis("Horizontal");
         Rigidbody.GetComponent<Rigidbody2D>();
         Player_Helth = 100;
-        Wating = true;
-        WatingHelping = true;
+        CanBeHurt = true;
+        CanHeal = true;
         BarLength=Player_HelthBar.transform.localScale.x;
 
 
@@ -101,9 +101,9 @@ public class PlayerMove : MonoBehaviour
         }
         pointer.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         
-        // WatingHelping lets only one regen coroutine run at a time, giving one health point every
+        // CanHeal lets only one regen coroutine run at a time, giving one health point every
         // 0.5 seconds.
-        if(Player_Helth<100&&WatingHelping)
+        if(Player_Helth<100&&CanHeal)
         StartCoroutine(HelthUp());
 
         // Bar width scales with health, e.g. health 50 gives half of BarLength.
@@ -116,9 +116,9 @@ public class PlayerMove : MonoBehaviour
     void OnTriggerStay2D(Collider2D collision)
             {
             
-            // Wating limits contact damage to one hit of 10 per 0.01 seconds while touching a
+            // CanBeHurt limits contact damage to one hit of 10 per 0.01 seconds while touching a
             // zombie.
-            if(collision.CompareTag("zombi")&&Wating)
+            if(collision.CompareTag("zombi")&&CanBeHurt)
             StartCoroutine(Delay());
 
         }
@@ -127,15 +127,15 @@ public class PlayerMove : MonoBehaviour
         Player_Helth = Player_Helth - 10;
         if (Player_Helth < 0) Player_Helth = 0;
         Player_HelthBar.transform.localScale = new Vector3(BarLength * Player_Helth / 100, 0.75f, 1);
-        Wating = false;
+        CanBeHurt = false;
         yield return new WaitForSeconds(0.01f);
-        Wating =true;
+        CanBeHurt =true;
     }
     IEnumerator HelthUp()
     {
-        WatingHelping = false;
+        CanHeal = false;
         yield return new WaitForSeconds(0.5f);
         Player_Helth++;
-        WatingHelping = true;
+        CanHeal = true;
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // One class: the tests share one scene, so they run one after another.
-public class JobTests
+public class GameTests
 {
     static Transform T(string name) => GameObject.Find(name).transform;
     static PlayerMove Player => T("Police_Simi_Man").GetComponent<PlayerMove>();
